@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using ListView = System.Windows.Forms.ListView;
 using Siemens.Welrator.Hmi.Utah.Common.UI.Controls;
 using System;
 using System.ComponentModel;

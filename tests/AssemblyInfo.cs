@@ -1,0 +1,2 @@
+// WinForms under Mono: one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
