@@ -109,6 +109,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 
 		public void RemoveCategory(int cat)
 		{
+			registeredCategories.Remove(cat);
 		}
 
 		/// <summary>

@@ -585,9 +585,11 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             {
                 if (output == null)
                 {
-                    // The cast requires the parent to be an OutputControl. While Parent is null,
-                    // nothing is cached and the lookup is retried on the next read.
-                    output = (OutputControl)Parent;
+                    // The nearest OutputControl among the ancestors: the parent, or the control
+                    // that hosts this list's tab page. While there is none, nothing is cached and
+                    // the lookup is retried on the next read.
+                    for (Control parent = Parent; output == null && parent != null; parent = parent.Parent)
+                        output = parent as OutputControl;
                 }
                 return output;
 
