@@ -63,6 +63,22 @@ public class HostTests
 	}
 
 	[Fact]
+	public void ClearCategoryRemovesOneCategorysRowsAndRemoveMessageOneRow()
+	{
+		using (LoadedHost host = new LoadedHost())
+		{
+			OutputMessage kept = Msg(MessageLevels.Information, 0, "kept");
+			OutputListView list = host.Show(kept, Msg(MessageLevels.Information, 5, "b"), Msg(MessageLevels.Information, 5, "c"));
+			list.Output.ClearCategory(5);
+			Assert.Single(list.Items);
+			Assert.Equal("kept", list.Items[0].SubItems[3].Text);
+			Assert.False(host.SnapIn.RemoveMessage(kept.Id));
+			Assert.True(list.Output.RemoveMessage(kept));
+			Assert.Empty(list.Items);
+		}
+	}
+
+	[Fact]
 	public void SimotionIntegrationCreatesNoView()
 	{
 		using (LoadedHost host = new LoadedHost("--integration", "Simotion"))

@@ -342,11 +342,12 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 			if (null == this.cultureTimer)
 			{
 				this.cultureTimer = new UtahTimer();
+				this.cultureTimer.Tick += new EventHandler(this.ChangeCulture);
 			}
 
 			// Start a timer, execute the change, when timer is expired
 			this.cultureTimer.Interval = OutputSnapIn.BulkDelayProcessing;
-			this.cultureTimer.Tick += new EventHandler(this.ChangeCulture);
+			this.cultureTimer.Stop();
 			this.cultureTimer.Start();
 		}
 
