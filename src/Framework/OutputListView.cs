@@ -34,7 +34,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
         private OutputSnapIn snapIn = null;
         
         /// <summary>
-        /// Resolved lazily from Parent by the Output property.
+        /// Resolved lazily from the ancestors by the Output property.
         /// </summary>
         private OutputControl output = null;
 
