@@ -20,6 +20,7 @@ namespace OutputHost
 		public static void Main(string[] args)
 		{
 			HostWindow window = Start(args);
+			// The input thread posts to the window, so its handle must exist before the thread starts.
 			IntPtr handle = window.Handle;
 			Thread input = new Thread(delegate() { ReadMessages(window); });
 			input.IsBackground = true;

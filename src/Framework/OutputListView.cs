@@ -589,7 +589,9 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
                     // that hosts this list's tab page. While there is none, nothing is cached and
                     // the lookup is retried on the next read.
                     for (Control parent = Parent; output == null && parent != null; parent = parent.Parent)
+                    {
                         output = parent as OutputControl;
+                    }
                 }
                 return output;
 
