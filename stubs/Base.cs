@@ -4,8 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Globalization;
-using System.Threading;
 using System.Windows.Forms;
 using Siemens.Welrator.Hmi.Utah.Framework.Resources;
 
@@ -188,33 +186,20 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 	}
 
 	/// <summary>
-	/// A text per culture; ToString gives the text of the current UI culture, else the neutral one.
+	/// A text for the user; the stand-in holds one text for every culture.
 	/// </summary>
 	public class MultiLanguageString
 	{
-		private Dictionary<string, string> texts = new Dictionary<string, string>();
+		private string text;
 
 		public MultiLanguageString(string text)
 		{
-			texts[""] = text;
-		}
-
-		public string this[string cultureName]
-		{
-			get { return texts.ContainsKey(cultureName) ? texts[cultureName] : null; }
-			set { texts[cultureName] = value; }
+			this.text = text;
 		}
 
 		public override string ToString()
 		{
-			for (CultureInfo culture = Thread.CurrentThread.CurrentUICulture; ; culture = culture.Parent)
-			{
-				string text = this[culture.Name];
-				if (text != null || culture.Name.Length == 0)
-				{
-					return text ?? "";
-				}
-			}
+			return text;
 		}
 	}
 
