@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -29,11 +30,13 @@ namespace OutputHost
 		}
 
 		/// <summary>
-		/// Options: --edition Micro, --integration Simotion.
+		/// Options: --edition Micro, --integration Simotion, --settings FILE (the column layouts;
+		/// OutputHost.settings in the user's application data folder without it).
 		/// </summary>
 		public static HostWindow Start(string[] args)
 		{
 			Configuration config = new Configuration();
+			string settings = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "OutputHost.settings");
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				if (args[i] == "--edition")
@@ -44,6 +47,10 @@ namespace OutputHost
 				{
 					config.Integration = (Integrations)Enum.Parse(typeof(Integrations), args[i + 1], true);
 				}
+				else if (args[i] == "--settings")
+				{
+					settings = args[i + 1];
+				}
 			}
 
 			Context context = new Context();
@@ -53,7 +60,7 @@ namespace OutputHost
 			context.AddService(typeof(IMessageHandler), new MessageHandler());
 			context.AddService(typeof(IEventManager), new EventManager());
 			context.AddService(typeof(ICommandRouter), router);
-			context.AddService(typeof(ICustomizationService), new CustomizationService());
+			context.AddService(typeof(ICustomizationService), new CustomizationService(settings));
 			context.AddService(typeof(IResourceManager), new HostResourceManager(window.EditorArea, window.PaneArea, router));
 			UtahApplication.MainProjectContext = UtahApplication.ManagerContext = UtahApplication.SnapinContext = context;
 

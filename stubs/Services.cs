@@ -4,6 +4,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Project;
@@ -242,11 +244,24 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 	}
 
 	/// <summary>
-	/// Keeps the settings per customization type and key for the run.
+	/// Keeps the settings per customization type and key in a file, so they last from one run to the next.
 	/// </summary>
 	public class CustomizationService : ICustomizationService
 	{
 		private Hashtable settings = new Hashtable();
+		private string path;
+
+		public CustomizationService(string path)
+		{
+			this.path = path;
+			if (File.Exists(path))
+			{
+				using (FileStream stream = File.OpenRead(path))
+				{
+					settings = (Hashtable)new BinaryFormatter().Deserialize(stream);
+				}
+			}
+		}
 
 		public object GetSetting(CustomizationTypes type, string key, bool create)
 		{
@@ -256,6 +271,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 		public void SaveSetting(CustomizationTypes type, string key, object setting)
 		{
 			settings[type + "/" + key] = setting;
+			using (FileStream stream = File.Create(path))
+			{
+				new BinaryFormatter().Serialize(stream, settings);
+			}
 		}
 	}
 

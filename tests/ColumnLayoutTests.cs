@@ -1,5 +1,8 @@
 using System.ComponentModel;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Framework;
 using Xunit;
@@ -7,24 +10,24 @@ using Xunit;
 public class ColumnLayoutTests
 {
 	[Fact]
-	public void LayoutSavedAtExitIsRestoredWhenColumnsAreBuilt()
+	public void LayoutOfAClosedHostComesBackAtTheNextStart()
 	{
-		using (LoadedHost host = new LoadedHost())
+		using (LoadedHost first = new LoadedHost())
 		{
-			OutputListView list = host.List;
+			OutputListView list = first.Show(LoadedHost.Msg(MessageLevels.Warning, 1, "Tag out of range"));
 			list.Columns[3].Width = 333;
 			list.Columns[1].DisplayIndex = 3;
-			host.Events["ApplicationExit"].Fire(host, new CancelEventArgs());
+			int[] widths = list.Columns.Cast<ColumnHeader>().Select(c => c.Width).ToArray();
+			int[] order = list.Columns.Cast<ColumnHeader>().Select(c => c.DisplayIndex).ToArray();
+			first.Window.Close();
 
-			using (OutputListView rebuilt = new OutputListView())
+			using (LoadedHost second = new LoadedHost("--settings", first.SettingsFile))
 			{
-				Assert.Equal(333, rebuilt.Columns[3].Width);
-				for (int i = 0; i < 4; i++)
-				{
-					Assert.Equal(list.Columns[i].DisplayIndex, rebuilt.Columns[i].DisplayIndex);
-					Assert.Equal(list.Columns[i].Width, rebuilt.Columns[i].Width);
-				}
-				Assert.Equal(3, rebuilt.Columns[1].DisplayIndex);
+				OutputListView restored = second.Show(LoadedHost.Msg(MessageLevels.Warning, 1, "Tag out of range"));
+				Assert.Equal(widths, restored.Columns.Cast<ColumnHeader>().Select(c => c.Width));
+				Assert.Equal(order, restored.Columns.Cast<ColumnHeader>().Select(c => c.DisplayIndex));
+				Assert.Equal(333, restored.Columns[3].Width);
+				Assert.Equal(3, restored.Columns[1].DisplayIndex);
 			}
 		}
 	}

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -14,10 +16,14 @@ sealed class LoadedHost : IDisposable
 {
 	public readonly HostWindow Window;
 	public readonly OutputSnapIn SnapIn;
+	public readonly string SettingsFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".settings");
 
+	/// <summary>
+	/// Starts with a fresh settings file; a --settings in args comes later and wins.
+	/// </summary>
 	public LoadedHost(params string[] args)
 	{
-		Window = OutputHost.Program.Start(args);
+		Window = OutputHost.Program.Start(new[] { "--settings", SettingsFile }.Concat(args).ToArray());
 		SnapIn = (OutputSnapIn)Window.SnapIn;
 		Window.Show();
 		Application.DoEvents();
@@ -86,5 +92,6 @@ sealed class LoadedHost : IDisposable
 	{
 		Window.Close();
 		Window.Dispose();
+		File.Delete(SettingsFile);
 	}
 }
