@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -102,6 +103,19 @@ public class HostTests
 			Assert.Single(list.Items);
 			Assert.Single(host.Window.EditorArea.TabPages);
 			Assert.Equal(GetString(typeof(OutputSnapIn), "FrameCaption"), host.Window.EditorArea.TabPages[0].Text);
+		}
+	}
+
+	[Fact]
+	public void MicroCreatesTheOutputTabOnTheUIThreadForAMessageFromAnotherThread()
+	{
+		using (LoadedHost host = new LoadedHost("--edition", "Micro"))
+		{
+			Thread sender = new Thread(() => host.Handler.AddMessage(Msg(MessageLevels.Information, 0, "one")));
+			sender.Start();
+			Assert.True(sender.Join(5000));
+			Assert.True(Pump(() => host.List != null && host.List.Items.Count == 1));
+			Assert.False(host.List.InvokeRequired);
 		}
 	}
 

@@ -45,6 +45,20 @@ public class TabbedOutputTests
 	}
 
 	[Fact]
+	public void InitializeBeforeTheControlIsPlacedMakesTheInfoTab()
+	{
+		using (OutputControl control = new OutputControl())
+		{
+			OutputTabControl tabs = new OutputTabControl();
+			tabs.Initialize();
+			control.Controls.Add(tabs);
+			tabs.AddMessage(Msg(1, 0));
+			Assert.Single(tabs.TabPages);
+			Assert.Single(((OutputTabPage)tabs.TabPages[0]).outputList.Items);
+		}
+	}
+
+	[Fact]
 	public void PagesFollowTheParentsSize()
 	{
 		using (OutputControl control = new OutputControl())

@@ -63,6 +63,9 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 
 		private bool bIsMicroEdition = false;
 
+		// Micro only: the UI thread, where AddMessage has the output tab created or selected.
+		private SynchronizationContext uiContext;
+
 		private OutputListView currentView;
 
 		/// <summary>
@@ -139,6 +142,10 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 			{
 				// Load the resources (Frame)
 				CreateOutputFrame(false);
+			}
+			else
+			{
+				this.uiContext = new WindowsFormsSynchronizationContext();
 			}
 		}
 
@@ -452,11 +459,11 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 						messageSynchronizeQueue.messageQueue = new ArrayList();
 					}
 
-					// In Micro the output view is a tab, and it is created or selected when a
-					// message arrives.
+					// In Micro the output view is a tab, and it is created or selected on the UI
+					// thread when a message arrives.
 					if (bIsMicroEdition)
 					{
-						CreateOutputFrame(true);
+						this.uiContext.Post(delegate { CreateOutputFrame(true); }, null);
 					}
 
 					messageSynchronizeQueue.messageQueue.Add (msg);
@@ -523,6 +530,11 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 				}
 				catch (System.Exception exc)
 				{
+					// Nothing was posted, so the next tick may try again.
+					lock (this.messageSynchronizeQueue)
+					{
+						this.messageSynchronizeQueue.bProcessMessageQueueFired = false;
+					}
 					OutputSnapIn.CheckRethrowGlobalExceptions(this, exc);
 				}
 			}
@@ -584,9 +596,12 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 			}
 
 			//clear it also on the message level just in case.
-			if (null != this.messageSynchronizeQueue.messageQueue)
+			lock (this.messageSynchronizeQueue)
 			{
-				this.messageSynchronizeQueue.messageQueue.Clear();
+				if (null != this.messageSynchronizeQueue.messageQueue)
+				{
+					this.messageSynchronizeQueue.messageQueue.Clear();
+				}
 			}
 
 			// clear the last message

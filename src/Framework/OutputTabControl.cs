@@ -72,12 +72,11 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             {
                 w = ((OutputControl)this.Parent).ClientSize.Width - 2 * defaultLocation.X;
                 h = ( (OutputControl)this.Parent ).MultiLineModeHeight - 2 * defaultLocation.Y;
+                // The category texts belong to the parent; a page added before parenting has none.
+                page.Text = page.Name = ( (OutputControl)this.Parent ).GetCatText(cat);
             }
             page.Size = new Size(w, h);
             page.TabIndex = 0;
-            // Runs even when the parent check above failed, so adding a page before parenting
-            // throws on the cast.
-            page.Text = page.Name = ( (OutputControl)this.Parent ).GetCatText(cat);
             this.Controls.Add(page);
         }
 
