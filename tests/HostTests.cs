@@ -1,5 +1,5 @@
-using System.Threading;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
