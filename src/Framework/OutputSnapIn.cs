@@ -254,47 +254,47 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 			switch (args.CommandID)
 			{
 				case ShowHelpCmdId:
-					OutputListView ctrl = this.CurrentView;
-					if (ctrl != null)
+					OutputListView helpView = this.CurrentView;
+					if (helpView != null)
 					{
-						OutputMessage msg = ctrl.GetSelectedMessage();
-						if (msg != null)
+						OutputMessage helpMessage = helpView.GetSelectedMessage();
+						if (helpMessage != null)
 						{
-							ShowMessageHelp(msg);
+							ShowMessageHelp(helpMessage);
 						}
 					}
 					proceed = true;
 					break;
 
 				case JumpToCmdId:
-					OutputListView ctrl2 = this.CurrentView;
-					if (ctrl2 != null)
+					OutputListView jumpToView = this.CurrentView;
+					if (jumpToView != null)
 					{
-						OutputMessage msg2 = ctrl2.GetSelectedMessage();
-						if (msg2 != null)
+						OutputMessage jumpToMessage = jumpToView.GetSelectedMessage();
+						if (jumpToMessage != null)
 						{
-							ActivateObject(msg2.Source, msg2.ErrorID, msg2.UserObject);
+							ActivateObject(jumpToMessage.Source, jumpToMessage.ErrorID, jumpToMessage.UserObject);
 						}
 					}
 					proceed = true;
 					break;
 
 				case CopyToClipboardCmdId:
-					OutputListView ctrl3 = this.CurrentView;
-					if (ctrl3 != null)
+					OutputListView copyView = this.CurrentView;
+					if (copyView != null)
 					{
-						OutputMessage msg3 = ctrl3.GetSelectedMessage();
-						if (msg3 != null)
+						OutputMessage copyMessage = copyView.GetSelectedMessage();
+						if (copyMessage != null)
 						{
-							CopyToClipboard(msg3);
+							CopyToClipboard(copyMessage);
 						}
 					}
 					proceed = true;
 					break;
 
 				case CopyAllToClipboardCmdId:
-					OutputListView ctrl4 = this.CurrentView;
-					if (ctrl4 != null)
+					OutputListView copyAllView = this.CurrentView;
+					if (copyAllView != null)
 					{
 						CopyAllToClipboard();
 					}
@@ -369,7 +369,6 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 				IFrame frame = outputFrame;
 				this.outputFrame = null;
 				frame.Release();
-				frame = null;
 			}
 		}
 
@@ -391,11 +390,6 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 			this.cultureTimer.Tick -= new EventHandler(this.ChangeCulture);
 			this.cultureTimer.Dispose();
 			this.cultureTimer = null;
-
-			// get new resource strings
-			System.Globalization.CultureInfo uiCulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
-			string name = uiCulture.Name;
-			string display = uiCulture.DisplayName;
 
 			// Clearing the cached caption makes FrameName read it again in the new UI culture.
 			this.frameName = null;
@@ -524,8 +518,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 				{
 					if (null != this.outputWindow)
 					{
-						MethodInvoker method_invoker = new MethodInvoker(this.ProcessMessageQueue);
-						outputWindow.BeginInvoke(method_invoker);
+						outputWindow.BeginInvoke(new MethodInvoker(this.ProcessMessageQueue));
 					}
 				}
 				catch (System.Exception exc)
@@ -654,10 +647,10 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 			if (msg.HelpKeywords != null && msg.HelpKeywords.Length > 0)
 			{
 				HelpIDResolver resolver = HelpIDResolver.GetInstance();
-				IHmiHelpManager updater = resolver.Manager;
-				if (updater != null)
+				IHmiHelpManager helpManager = resolver.Manager;
+				if (helpManager != null)
 				{
-					updater.ShowCompleteHelp(this.CurrentView);
+					helpManager.ShowCompleteHelp(this.CurrentView);
 				}
 			}
 		}
@@ -681,8 +674,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 		/// </summary>
 		public Bitmap GetIcon(MessageLevels severity)
 		{
-			Bitmap image = (Bitmap)imageList.Images[(int)severity];
-			return image;
+			return (Bitmap)imageList.Images[(int)severity];
 		}
 
 		internal ImageList GetImageList()
@@ -714,20 +706,20 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 				HmiObjectHandle handle = (HmiObjectHandle)obj;
 
 				// activate –> open in the detail view
-				IHmiObject hmolObj = null;
-				IContext hmolCtx = UtahApplication.MainProjectContext;
-				if (hmolCtx != null)
+				IHmiObject hmiObject = null;
+				IContext projectContext = UtahApplication.MainProjectContext;
+				if (projectContext != null)
 				{
-					hmolObj = handle.GetHmiObject(hmolCtx);
+					hmiObject = handle.GetHmiObject(projectContext);
 				}
 
-				if (hmolObj != null)
+				if (hmiObject != null)
 				{
 					ICommandRouter router = (ICommandRouter)Context.GetService(typeof(ICommandRouter));
 
 					if (router != null)
 					{
-						ObjectEditCommandArgs newArgs = new ObjectEditCommandArgs(OutputSnapIn.ObjectEditCmdId, hmolObj, userObject);
+						ObjectEditCommandArgs newArgs = new ObjectEditCommandArgs(OutputSnapIn.ObjectEditCmdId, hmiObject, userObject);
 						router.DispatchCommand(this, newArgs);
 					}
 				}
@@ -766,24 +758,24 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 				}
 
 				// Get the Output frame and open it if it is closed
-				IDockableFrame outputFrame = frame as IDockableFrame;
-				if (outputFrame != null)
+				IDockableFrame dockableFrame = frame as IDockableFrame;
+				if (dockableFrame != null)
 				{
-					bool bHasBeenVisible = outputFrame.Visible;
-					if (outputFrame.CustomVisibleState != CustomVisibleStates.NotVisible)
+					bool bHasBeenVisible = dockableFrame.Visible;
+					if (dockableFrame.CustomVisibleState != CustomVisibleStates.NotVisible)
 					{
-						if (outputFrame.AutoHide)
+						if (dockableFrame.AutoHide)
 						{
 							if (!bHasBeenVisible)
 							{
-								outputFrame.SetVisible(true, true);
+								dockableFrame.SetVisible(true, true);
 							}
 						}
 						else
 						{
 							if (!bHasBeenVisible)
 							{
-								outputFrame.Visible = true;
+								dockableFrame.Visible = true;
 							}
 						}
 					}
@@ -791,12 +783,12 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 				else
 				{
 					// A tab frame is brought to the front only in Micro.
-					IEditFrame outputFrame2 = frame as IEditFrame;
-					if (outputFrame2 != null)
+					IEditFrame editFrame = frame as IEditFrame;
+					if (editFrame != null)
 					{
 						if (this.bIsMicroEdition)
 						{
-							outputFrame2.SelectTab();
+							editFrame.SelectTab();
 						}
 					}
 				}
@@ -987,7 +979,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 				this.outputFrame = this.ResourceManager.GetResource("OutputFrame", this.GetType()) as IFrame;
 				if (null == this.outputFrame)
 				{
-					// Create the Microediton view dynamically and load the layout information
+					// Create the Micro edition view dynamically and load the layout information
 					this.outputFrame = this.ResourceManager.CreateResource("OutputFrame", ResourceType.Local, "OutputView.xml", this.GetType()) as IFrame;
 
 					IEditFrame editFrame = this.outputFrame as IEditFrame;
