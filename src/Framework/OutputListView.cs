@@ -47,7 +47,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 
         // column indices
         private int colIDIcon = 0;
-        private int colIDNo = 1;
+        private int colIDTime = 1;
         private int colIDCategory = 2;
         private int colIDDescription = 3;
         /// <summary>
@@ -59,7 +59,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
         /// These are starting widths. AddMessage only ever grows them, to the widest text it has
         /// measured.
         /// </summary>
-        private int largestWidthNo = 70;
+        private int largestWidthTime = 70;
         private int largestWidthDesc = 300;
         /// <summary>
         /// Once true, the description width no longer follows the control size. Only AddMessage
@@ -111,10 +111,10 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             Column_Icon.TextAlign = HorizontalAlignment.Left;
             Columns.Add(Column_Icon);
 
-            ColumnHeader Column_No = new ColumnHeader();
-            Column_No.Text = resourceManager.GetString("ListViewTime");
-            Column_No.TextAlign = HorizontalAlignment.Left;
-            Columns.Add(Column_No);
+            ColumnHeader Column_Time = new ColumnHeader();
+            Column_Time.Text = resourceManager.GetString("ListViewTime");
+            Column_Time.TextAlign = HorizontalAlignment.Left;
+            Columns.Add(Column_Time);
 
             ColumnHeader Column_Category = new ColumnHeader();
             Column_Category.Text = resourceManager.GetString("ListViewCategory");
@@ -284,7 +284,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
                 if (Columns.Count > 0)
                 {
                     Columns[colIDIcon].Width = 20;
-                    Columns[colIDNo].Width = largestWidthNo;
+                    Columns[colIDTime].Width = largestWidthTime;
                     Columns[colIDCategory].Width = 100;
 
                     // changing Description col width manually disables recalculation
@@ -295,7 +295,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
                         // is raised to the 200 px minimum.
                         largestWidthDesc = ClientSize.Width -
                             Columns[colIDIcon].Width -
-                            Columns[colIDNo].Width -
+                            Columns[colIDTime].Width -
                             Columns[colIDCategory].Width;
 
                         // make sure description col is at least 200 pixels
@@ -401,17 +401,16 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             Sub_Icon.ForeColor = col;
 
             int strWidth;
-            // Column NO
+            // Column Time
             ListViewItem.ListViewSubItem Sub_Time = new ListViewItem.ListViewSubItem();
             Sub_Time.Text = DateTime.Now.ToString("HH:mm:ss.ff");
             Sub_Time.ForeColor = col;
 
-            // calculate desired col width for column 2 - is larger text?
-            Size size = CalculateColWidth(Sub_Time.Text);
-            strWidth = size.Width;
-            if (strWidth > largestWidthNo)
+            // calculate desired col width for the time column - is larger text?
+            strWidth = CalculateColWidth(Sub_Time.Text).Width;
+            if (strWidth > largestWidthTime)
             {
-                largestWidthNo = strWidth;
+                largestWidthTime = strWidth;
             }
 
             // Column Category
@@ -450,7 +449,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             strWidth = CalculateColWidth(Sub_Desc.Text).Width;
             // A description wider than the current description column takes over that width.
             // Setting colWidthDescModified stops RecalcCols from fitting this column to the client
-            // width. Like largestWidthNo, the new width is applied on the next RecalcCols call.
+            // width. Like largestWidthTime, the new width is applied on the next RecalcCols call.
             if (strWidth > largestWidthDesc)
             {
                 largestWidthDesc = strWidth;
@@ -462,7 +461,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             // created in InitColumns.
             ListViewItem.ListViewSubItem[] subStrings = new ListViewItem.ListViewSubItem[4];
             subStrings[colIDIcon] = Sub_Icon;
-            subStrings[colIDNo] = Sub_Time;
+            subStrings[colIDTime] = Sub_Time;
             subStrings[colIDCategory] = Sub_Cat;
             subStrings[colIDDescription] = Sub_Desc;
 
@@ -536,7 +535,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             {
                 for (int i = 0; i < Items.Count; i++)
                 {
-                    ListViewItem item = (ListViewItem)Items[i];
+                    ListViewItem item = Items[i];
                     // The unboxing cast succeeds only if Tag holds a boxed long, as AddMessage
                     // stores msg.Id; any other type throws, which is logged, and the method
                     // returns false.
@@ -1003,7 +1002,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             // If either time fails to parse, the exception is logged and the result stays -1, or
             // +1 after the descending flip.
             int retVal = -1;
-            // Index 1 is the time column (colIDNo). Its text comes from the "HH:mm:ss.ff" format
+            // Index 1 is the time column (colIDTime). Its text comes from the "HH:mm:ss.ff" format
             // in AddMessage, so it is parsed back to a DateTime rather than compared as a string.
             if (col == 1)
             {
