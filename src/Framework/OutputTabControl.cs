@@ -156,7 +156,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 
             // Only reached for categories of 3 and above that have no tab yet.
             this.AddCategory(msg.Cat);         // add category
-            OutputTabPage tabPage = this.GetOutputTabPage(msg.Cat);          // get the menu
+            OutputTabPage tabPage = this.GetOutputTabPage(msg.Cat);          // get the tab page
             tabPage.outputList.AddMessage(msg);  // add the message
             this.SelectedTab = tabPage;
         }
