@@ -11,7 +11,7 @@ using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
 using Xunit;
 using static LoadedHost;
 
-public class JobTests
+public class OutputViewTests
 {
 	private class Activation : IErrorActivation
 	{
